@@ -169,7 +169,7 @@ public class AudioManager : MonoBehaviour
     /// name_1 and so on. Italian has one clip per phrase with no suffix. The pan is passed straight
     /// to PlayClip, from -1 for left to 1 for right.
     /// </summary>
-    public void Speak(Speech phrase, int pan)
+    public void Speak(Speech phrase, int pan = 0)
     {
         string speak;
 

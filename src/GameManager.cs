@@ -9,7 +9,7 @@ public class GameManager : MonoBehaviour {
 	public enum Language {Italian,English};
 	public enum TournamentMenu {None,NextTrack,ReturnMenu};
 	public enum PauseMenu {None,Resume,ReturnMenu,Restart};
-	public enum RoadType {GoStraight, StraightHole, StraightMud, TurnLeft, TurnRight, UpHill, DownHill, Jump};
+	public enum RoadType {GoStraight, StraightHole, StraightMud, TurnLeft, TurnRight, UpHill, DownHill, Jump, Nothing};
 	public enum RoadDegree {Hard, Medium, Low};
 	public enum RoadAltitude {High,Medium,Little};
 	public CarStatus carStatus = CarStatus.PressEnter;

@@ -180,7 +180,7 @@ public class MenuManager : MonoBehaviour
                 engineVolume -= Time.deltaTime * 1.2f;
             }
             GetComponent<AudioSource>().pitch = enginePitch;
-            GetComponent<AudioSource>().volume = engineVolume * OptionsManager.audioMultiplier;
+            GetComponent<AudioSource>().volume = engineVolume * GameManager.audioMultiplier;
         }
         else
         {
@@ -196,7 +196,7 @@ public class MenuManager : MonoBehaviour
         // it.
         if (audioMenuIncrease == false)
         {
-            Camera.main.GetComponent<AudioSource>().volume = audioMenuVolume * OptionsManager.audioMultiplier;
+            Camera.main.GetComponent<AudioSource>().volume = audioMenuVolume * GameManager.audioMultiplier;
             if (audioMenuVolume < 0.2f)
             {
                 audioMenuVolume += Time.deltaTime / 5f;
@@ -210,7 +210,7 @@ public class MenuManager : MonoBehaviour
         // GoToLevel, so the volume keeps falling below zero, where Unity clamps it.
         if (phase == Phase.GoToLevel)
         {
-            Camera.main.GetComponent<AudioSource>().volume = audioMenuVolume * OptionsManager.audioMultiplier;
+            Camera.main.GetComponent<AudioSource>().volume = audioMenuVolume * GameManager.audioMultiplier;
             audioMenuVolume -= Time.deltaTime / 5f;
         }
         switch (phase)
@@ -419,7 +419,7 @@ public class MenuManager : MonoBehaviour
                                 if (gameType == GameType.Full)
                                     GoNextMain(MainPhase.SingleRace);
                                 else
-                                    GoNextMain(MainPhase.BuyGame);
+                                    GoNextMain(MainPhase.Credits);
                             }
                             else
                                 GoNextMain(MainPhase.SingleRace);
