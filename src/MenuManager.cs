@@ -889,7 +889,8 @@ public class MenuManager : MonoBehaviour
                 }
                 break;
             case Phase.MotorSound:
-                StartCoroutine("VehicleMotorRumble");
+                if (engineDecreasePitch == false)
+                    StartCoroutine("VehicleMotorRumble");
                 if (waitForMotorSound == true)
                     GoPhase(Phase.ConfirmVehicle);
                 break;

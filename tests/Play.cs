@@ -21,6 +21,7 @@ static class Play
 		Scenes.CreateSettings();
 		heard = new StringWriter();
 		Console.SetOut(heard);
+		Console.SetError(heard);
 		Engine.LoadScene(scene);
 	}
 

@@ -16,8 +16,7 @@ namespace UnityEngine
 		public Vector3 size { get; set; } = new Vector3(1, 1, 1);
 
 		int poseVersion = -1;
-		Vector3 centre;
-		readonly Vector3[] axes = new Vector3[3];
+		Vector3 centre, axisX, axisY, axisZ;
 
 		void Pose()
 		{
@@ -25,15 +24,15 @@ namespace UnityEngine
 				return;
 			Quaternion r = transform.rotation;
 			centre = transform.position + r * center;
-			axes[0] = r * Vector3.right;
-			axes[1] = r * Vector3.up;
-			axes[2] = r * Vector3.forward;
+			axisX = r * Vector3.right;
+			axisY = r * Vector3.up;
+			axisZ = r * Vector3.forward;
 			poseVersion = Transform.version;
 		}
 
 		internal Vector3 Center { get { Pose(); return centre; } }
 
-		internal Vector3 Axis(int i) { Pose(); return axes[i]; }
+		internal Vector3 Axis(int i) { Pose(); return i == 0 ? axisX : i == 1 ? axisY : axisZ; }
 
 		internal float Half(int i) => (i == 0 ? size.x : i == 1 ? size.y : size.z) / 2f;
 
