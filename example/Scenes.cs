@@ -10,7 +10,7 @@ public static class Scenes
 	/// <summary>A straight piece's length; the car drives along each piece's local -z.</summary>
 	const float pieceLength = 22f;
 	/// <summary>The straight part of a curve before it turns, and the curve's inner radius.</summary>
-	const float curveEntry = 12f, curveRadius = 3f;
+	const float curveEntry = 2f, curveRadius = 3f;
 
 	public static void Register()
 	{
@@ -195,8 +195,10 @@ public static class Scenes
 		Quaternion turn = Quaternion.Euler(pitch, yaw, 0);
 		Vector3 up = turn * Vector3.up, left = turn * Vector3.right;
 		Box(piece, "Ground", middle + left * 2f - up * 0.5f, new Vector3(4.6f, 1, length), yaw, pitch, false);
-		Box(piece, "Rock", middle - left * 0.475f + up * 0.5f, new Vector3(1.05f, 2.2f, length), yaw, pitch, false);
-		Box(piece, "Rock", middle + left * 4.475f + up * 0.5f, new Vector3(1.05f, 2.2f, length), yaw, pitch, false);
+		// The walls stand 0.25 high: the compass rays at the car's height 0.1 meet them, and the
+		// CarCheck ray at 0.3 passes over them to find the car wherever it crosses.
+		Box(piece, "Rock", middle - left * 0.475f - up * 0.175f, new Vector3(1.05f, 0.85f, length), yaw, pitch, false);
+		Box(piece, "Rock", middle + left * 4.475f - up * 0.175f, new Vector3(1.05f, 0.85f, length), yaw, pitch, false);
 	}
 
 	static GameObject Piece(string name)
