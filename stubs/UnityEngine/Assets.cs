@@ -74,7 +74,7 @@ namespace UnityEngine
 				return;
 			playing = true;
 			startedAt = Engine.clock;
-			Console.WriteLine($"{Time.time,8:0.00}  {clip.path}  pan {panStereo:0.##}");
+			Console.WriteLine($"{Engine.clock,8:0.00}  {clip.path}  pan {panStereo:0.##}");
 		}
 
 		public void Stop() => playing = false;
