@@ -10,7 +10,11 @@ public static class Scenes
 	/// <summary>A straight piece's length; the car drives along each piece's local -z.</summary>
 	const float pieceLength = 22f;
 	/// <summary>The straight part of a curve before it turns, and the curve's inner radius.</summary>
-	const float curveEntry = 2f, curveRadius = 3f;
+	const float curveEntry = 2f;
+	/// <summary>The inner radius of a curve: right curves turn close about the right edge, where the CarCheck ray starts.</summary>
+	const float leftRadius = 3f, rightRadius = 1f;
+	/// <summary>The wall faces stand this far either side of the lane centre; the walls are this thick.</summary>
+	const float edge = 1.5f, thick = 1.05f;
 
 	public static void Register()
 	{
@@ -197,8 +201,15 @@ public static class Scenes
 		Box(piece, "Ground", middle + left * 2f - up * 0.5f, new Vector3(4.6f, 1, length), yaw, pitch, false);
 		// The walls stand 0.25 high: the compass rays at the car's height 0.1 meet them, and the
 		// CarCheck ray at 0.3 passes over them to find the car wherever it crosses.
-		Box(piece, "Rock", middle - left * 0.475f - up * 0.175f, new Vector3(1.05f, 0.85f, length), yaw, pitch, false);
-		Box(piece, "Rock", middle + left * 4.475f - up * 0.175f, new Vector3(1.05f, 0.85f, length), yaw, pitch, false);
+		// Each wall is a row of short boxes, so a car that goes on through one meets the next.
+		Vector3 forward = turn * Vector3.forward;
+		int count = (int)Math.Ceiling(length / 2f);
+		for (int k = 0; k < count; k++)
+		{
+			Vector3 at = middle + forward * ((k + 0.5f) * length / count - length / 2f) - up * 0.175f;
+			Box(piece, "Rock", at + left * (2 - edge - thick / 2), new Vector3(thick, 0.85f, length / count), yaw, pitch, false);
+			Box(piece, "Rock", at + left * (2 + edge + thick / 2), new Vector3(thick, 0.85f, length / count), yaw, pitch, false);
+		}
 	}
 
 	static GameObject Piece(string name)
@@ -237,13 +248,13 @@ public static class Scenes
 	{
 		GameObject piece = Piece(name);
 		Road(piece, new Vector3(0, 0, -curveEntry / 2f), curveEntry + 0.2f, 0, 0);
-		Vector3 pivot = new Vector3(degrees < 0 ? 4 + curveRadius : -curveRadius, 0, -curveEntry);
+		Vector3 pivot = new Vector3(degrees < 0 ? 4 + leftRadius : -rightRadius, 0, -curveEntry);
 		Vector3 start = new Vector3(0, 0, -curveEntry) - pivot;
 		const float step = 15f;
 		for (float done = 0; done < Math.Abs(degrees); done += step)
 		{
 			float yaw = Math.Sign(degrees) * (done + step / 2);
-			float length = (curveRadius + 5f) * step * (float)Math.PI / 180f + 0.2f;
+			float length = ((degrees < 0 ? leftRadius : rightRadius) + 5f) * step * (float)Math.PI / 180f + 0.2f;
 			Road(piece, pivot + Quaternion.Euler(0, yaw, 0) * start, length, yaw, 0);
 		}
 		Joint(piece, pivot + Quaternion.Euler(0, degrees, 0) * start);

@@ -30,6 +30,8 @@ static class Play
 
 	public static string Heard => heard.ToString();
 
+	static string HeardSince(int from) => heard.GetStringBuilder().ToString(from, heard.GetStringBuilder().Length - from);
+
 	public static void Clear() => heard.GetStringBuilder().Clear();
 
 	public static void Frames(int count)
@@ -63,8 +65,9 @@ static class Play
 	/// <summary>Frames until a sound line matching the pattern is heard after what was heard so far.</summary>
 	public static void UntilHeard(string pattern, int seconds = 60)
 	{
-		int from = Heard.Length;
-		Until(() => new Regex(pattern).IsMatch(Heard.Substring(from)), seconds);
+		int from = heard.GetStringBuilder().Length;
+		var regex = new Regex(pattern);
+		Until(() => regex.IsMatch(HeardSince(from)), seconds);
 	}
 
 	/// <summary>The patterns match lines heard in this order.</summary>

@@ -80,7 +80,7 @@ public class RaceTests
 		Engine.Release(KeyCode.LeftArrow);
 		Assert.True(Game.wheelAngle < 0 && Game.actualWheelAngle < 0);
 
-		Play.Car.position += new Vector3(-1.3f, 0, 0);
+		Play.Car.position += new Vector3(-0.6f, 0, 0);
 		Play.Clear();
 		Play.Frames(30);
 		Assert.Contains("Sfx-en/beep  pan -1", Play.Heard);

@@ -40,7 +40,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active = true;
-		internal bool kept;
+		internal bool kept, inScene;
 
 		public Transform transform { get; }
 
@@ -130,24 +130,27 @@ namespace UnityEngine
 
 	public class Transform : Component
 	{
-		/// <summary>Counts every change to any transform, so a world pose is worked out once between changes.</summary>
-		internal static int version;
+		/// <summary>Counts this transform's changes; with its parents' it tells when a world pose is out of date.</summary>
+		int changes;
 		Vector3 localPos, worldPos;
 		Quaternion localRot = Quaternion.identity, worldRot;
-		int worldVersion = -1;
+		int worldStamp = -1;
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 
-		public Vector3 localPosition { get => localPos; set { localPos = value; version++; } }
-		public Quaternion localRotation { get => localRot; set { localRot = value; version++; } }
+		public Vector3 localPosition { get => localPos; set { localPos = value; changes++; } }
+		public Quaternion localRotation { get => localRot; set { localRot = value; changes++; } }
+
+		internal int Stamp => changes + (parentTransform == null ? 0 : parentTransform.Stamp);
 
 		void World()
 		{
-			if (worldVersion == version)
+			int stamp = Stamp;
+			if (worldStamp == stamp)
 				return;
 			worldPos = parentTransform == null ? localPos : parentTransform.position + parentTransform.rotation * localPos;
 			worldRot = parentTransform == null ? localRot : parentTransform.rotation * localRot;
-			worldVersion = version;
+			worldStamp = stamp;
 		}
 
 		public Vector3 position
@@ -182,7 +185,7 @@ namespace UnityEngine
 		{
 			parentTransform?.children.Remove(this);
 			parentTransform = value;
-			version++;
+			changes += 1 + (value == null ? 0 : value.Stamp);
 			value?.children.Add(this);
 		}
 

@@ -20,14 +20,15 @@ namespace UnityEngine
 
 		void Pose()
 		{
-			if (poseVersion == Transform.version)
+			int stamp = transform.Stamp;
+			if (poseVersion == stamp)
 				return;
 			Quaternion r = transform.rotation;
 			centre = transform.position + r * center;
 			axisX = r * Vector3.right;
 			axisY = r * Vector3.up;
 			axisZ = r * Vector3.forward;
-			poseVersion = Transform.version;
+			poseVersion = stamp;
 		}
 
 		internal Vector3 Center { get { Pose(); return centre; } }
@@ -118,6 +119,10 @@ namespace UnityEngine
 			bool hit = false;
 			foreach (BoxCollider box in Engine.Boxes())
 			{
+				Vector3 toCentre = box.Center - origin;
+				float along = Vector3.Dot(toCentre, dir);
+				if (along < -box.Radius || (toCentre - dir * along).magnitude > box.Radius)
+					continue;
 				if (box.Holds(origin) || !box.Enter(origin, dir, out float d) || d > best)
 					continue;
 				best = d;
