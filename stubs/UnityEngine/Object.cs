@@ -29,11 +29,8 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target) => Engine.Keep(target);
 		public static Object Instantiate(Object original) => Engine.Instantiate((GameObject)original);
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			GameObject copy = Engine.Instantiate((GameObject)original, position, rotation);
-			return copy;
-		}
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
+			Engine.Instantiate((GameObject)original, position, rotation);
 	}
 
 	public sealed class GameObject : Object
