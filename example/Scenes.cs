@@ -1,6 +1,6 @@
 // Plays the engine's part: the scenes Menu, Loading, Game and Intro built in code as the engine
 // would load them, with the fields its inspector would set, and the road-piece prefabs as blank
-// placeholders: ground, side walls (the rocks), the CarCheck ray and the Joint.
+// placeholders: ground, side walls (the rocks), the CarCheck ray and the Joint, over a valley floor.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,12 +9,19 @@ public static class Scenes
 {
 	/// <summary>A straight piece's length; the car drives along each piece's local -z.</summary>
 	const float pieceLength = 22f;
-	/// <summary>The straight part of a curve before it turns, and the curve's inner radius.</summary>
-	const float curveEntry = 2f;
-	/// <summary>The inner radius of a curve: right curves turn close about the right edge, where the CarCheck ray starts.</summary>
-	const float leftRadius = 3f, rightRadius = 1f;
+	/// <summary>
+	/// How far past its start a 90 degree curve turns; a curve of fewer degrees turns as much sooner.
+	/// There a car turned from the "go" call, at middling speed, hears "ok"; the exit runs on this far.
+	/// </summary>
+	const float cornerAt90 = 5.5f, exitLength = 5f;
 	/// <summary>The wall faces stand this far either side of the lane centre; the walls are this thick.</summary>
 	const float edge = 1.5f, thick = 1.05f;
+	/// <summary>
+	/// A piece's walls begin this far before its start and end this far before the next piece's begin,
+	/// so a car that crashes at the joint meets one wall, and a car running on inside a wall after a
+	/// crash meets the next one before it crosses the next CarCheck ray and drives again.
+	/// </summary>
+	const float early = 0.3f, gap = 1.5f;
 
 	public static void Register()
 	{
@@ -96,6 +103,12 @@ public static class Scenes
 		GameObject music = Make("BackgroundMusic");
 		Sound(music, "Music/race", true, false);
 		music.AddComponent<MusicManager>();
+
+		// The valley floor far below the roads (they run between heights -6 and 6): a car that leaves
+		// the road drops onto it, and below -40 CarScript puts it back on the next piece.
+		GameObject valley = Make("Valley");
+		valley.transform.position = new Vector3(0, -50.5f, 0);
+		valley.AddComponent<BoxCollider>().size = new Vector3(10000, 1, 10000);
 
 		GameObject compass = Make("CarCompass");
 		compass.transform.position = car.transform.position;
@@ -193,23 +206,29 @@ public static class Scenes
 		collider.isTrigger = trigger;
 	}
 
-	/// <summary>Ground and both side walls over a stretch whose frame is turned by yaw and pitch.</summary>
-	static void Road(GameObject piece, Vector3 middle, float length, float yaw, float pitch)
+	/// <summary>
+	/// A box along a stretch of road whose right edge starts at start and runs along -z turned by yaw
+	/// and pitch: from..to along the road, centred across to the left of the right edge, up above it.
+	/// </summary>
+	static void Strip(GameObject piece, string name, Vector3 start, float yaw, float pitch, float from, float to, float across, float width, float up, float height)
 	{
-		Quaternion turn = Quaternion.Euler(pitch, yaw, 0);
-		Vector3 up = turn * Vector3.up, left = turn * Vector3.right;
-		Box(piece, "Ground", middle + left * 2f - up * 0.5f, new Vector3(4.6f, 1, length), yaw, pitch, false);
-		// The walls stand 0.25 high: the compass rays at the car's height 0.1 meet them, and the
-		// CarCheck ray at 0.3 passes over them to find the car wherever it crosses.
-		// Each wall is a row of short boxes, so a car that goes on through one meets the next.
-		Vector3 forward = turn * Vector3.forward;
-		int count = (int)Math.Ceiling(length / 2f);
-		for (int k = 0; k < count; k++)
-		{
-			Vector3 at = middle + forward * ((k + 0.5f) * length / count - length / 2f) - up * 0.175f;
-			Box(piece, "Rock", at + left * (2 - edge - thick / 2), new Vector3(thick, 0.85f, length / count), yaw, pitch, false);
-			Box(piece, "Rock", at + left * (2 + edge + thick / 2), new Vector3(thick, 0.85f, length / count), yaw, pitch, false);
-		}
+		Vector3 centre = start + Quaternion.Euler(pitch, yaw, 0) * new Vector3(across, up, -(from + to) / 2f);
+		Box(piece, name, centre, new Vector3(width, height, to - from), yaw, pitch, false);
+	}
+
+	/// <summary>
+	/// The ground (from..to) and the side walls, the right one running rightFrom..rightTo and the left
+	/// one leftFrom..leftTo. The walls stand 0.25 high: the compass rays at the car's height 0.1 meet
+	/// them, and the CarCheck ray at 0.3 passes over them to find the car wherever it crosses. Each
+	/// wall is one box, so a crash into it is one hit. The ground begins 0.45 left of the right edge:
+	/// a car nearer the edge would hold the CarCheck ray's start, where the ray cannot see it, so it
+	/// falls instead.
+	/// </summary>
+	static void Road(GameObject piece, Vector3 start, float yaw, float pitch, float from, float to, float rightFrom, float rightTo, float leftFrom, float leftTo)
+	{
+		Strip(piece, "Ground", start, yaw, pitch, from, to, 2.375f, 3.85f, -0.5f, 1);
+		Strip(piece, "Rock", start, yaw, pitch, rightFrom, rightTo, 2 - edge - thick / 2, thick, -0.175f, 0.85f);
+		Strip(piece, "Rock", start, yaw, pitch, leftFrom, leftTo, 2 + edge + thick / 2, thick, -0.175f, 0.85f);
 	}
 
 	static GameObject Piece(string name)
@@ -231,7 +250,7 @@ public static class Scenes
 		GameObject piece = Piece(name);
 		float pitch = (float)(Math.Atan2(height, pieceLength) * 180 / Math.PI);
 		float slope = (float)Math.Sqrt(pieceLength * pieceLength + height * height);
-		Road(piece, new Vector3(0, height / 2f, -pieceLength / 2f), slope + 0.2f, 0, pitch);
+		Road(piece, Vector3.zero, 0, pitch, -0.1f, slope + 0.1f, -early, slope - early - gap, -early, slope - early - gap);
 		if (hazard == "StraightHoleCollider")
 			Box(piece, hazard, new Vector3(2, 0.2f, -pieceLength / 2f), new Vector3(1, 0.8f, 2), 0, 0, true);
 		if (hazard == "StraightMudCollider")
@@ -241,23 +260,23 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A curve: a straight entry, then an arc about a pivot beside the inner edge, in 15 degree steps,
-	/// turned by degrees (left is negative). The Joint is the exit's right edge.
+	/// A curve turned by degrees (left is negative) at one corner on the lane centre, as AutoPilot
+	/// turns the car at once: a straight entry, then the exit. About the corner the outer walls run on
+	/// until they meet and the inner walls stop where they meet, so a car that goes straight on crashes
+	/// into the exit's outer wall. The Joint is the exit's right edge.
 	/// </summary>
 	static GameObject Turn(string name, int degrees)
 	{
 		GameObject piece = Piece(name);
-		Road(piece, new Vector3(0, 0, -curveEntry / 2f), curveEntry + 0.2f, 0, 0);
-		Vector3 pivot = new Vector3(degrees < 0 ? 4 + leftRadius : -rightRadius, 0, -curveEntry);
-		Vector3 start = new Vector3(0, 0, -curveEntry) - pivot;
-		const float step = 15f;
-		for (float done = 0; done < Math.Abs(degrees); done += step)
-		{
-			float yaw = Math.Sign(degrees) * (done + step / 2);
-			float length = ((degrees < 0 ? leftRadius : rightRadius) + 5f) * step * (float)Math.PI / 180f + 0.2f;
-			Road(piece, pivot + Quaternion.Euler(0, yaw, 0) * start, length, yaw, 0);
-		}
-		Joint(piece, pivot + Quaternion.Euler(0, degrees, 0) * start);
+		float corner = cornerAt90 * Math.Abs(degrees) / 90f;
+		float half = (float)Math.Tan(Math.Abs(degrees) * Math.PI / 360);
+		float inner = -edge * half, outer = (edge + thick) * half, ground = (2.3f + 0.1f) * half + 0.1f;
+		float right = degrees < 0 ? outer : inner, left = degrees < 0 ? inner : outer;
+		Road(piece, Vector3.zero, 0, 0, -0.1f, corner + ground, -early, corner + right, -early, corner + left);
+		Quaternion turn = Quaternion.Euler(0, degrees, 0);
+		Vector3 exit = new Vector3(2, 0, -corner) - turn * new Vector3(2, 0, 0);
+		Road(piece, exit, degrees, 0, -ground, exitLength + 0.1f, -right, exitLength - early - gap, -left, exitLength - early - gap);
+		Joint(piece, exit + turn * new Vector3(0, 0, -exitLength));
 		return piece;
 	}
 }

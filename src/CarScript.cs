@@ -434,11 +434,20 @@ public class CarScript : MonoBehaviour
 				break;
 		}
 		
-		// A fall below y -40 sends the car back through the CarCheck of the current track piece;
-		// track objects are named from 1, so the index is offset by 1.
+		// A fall below y -40 sends the car back through the CarCheck of the next track piece (track
+		// objects are named from 0). The last piece holds CarCheckFinish instead, so a fall on the way
+		// to it ends the race.
 		if(transform.position.y < -40)
 		{
-			GameObject.Find("Track" + (GameManager.instance.actualTrackPos + 1)).transform.FindChild("CarCheck").gameObject.GetComponent<CarCheck>().BackToCheckpoint();
+			CarCheck checkpoint = GameObject.Find("Track" + (GameManager.instance.actualTrackPos + 1)).transform.FindChild("CarCheck").gameObject.GetComponent<CarCheck>();
+			if(checkpoint)
+			{
+				checkpoint.BackToCheckpoint();
+			}
+			else
+			{
+				GameManager.instance.YouWin();
+			}
 		}
 		
 		// -- PARTE DI CODICE CHE RENDE LE AUTO PIU' AGILI O PIU' PESANTI --

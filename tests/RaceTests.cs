@@ -101,13 +101,14 @@ public class RaceTests
 	public void Job11_HolesAndRocksDamageTenAJumpLandedSlowStopsTheCarAndAt90TheNextHitExplodes()
 	{
 		Play.Race();
+		Play.Cross(8);
 		Play.Car.position = Play.OnPiece(8, 2, -11);
 		Play.UntilHeard("Sfx-en/percent_");
 		Play.InOrder("CarSfx/hole_sfx", "Sfx-en/car_damage_", "Numbers/10 ", "Sfx-en/percent_");
 		Assert.Equal(10, Game.damageAmount);
 
 		Game.carStatus = GameManager.CarStatus.Drive;
-		Play.Car.position = Play.OnPiece(9, 0.3f, -11);
+		Play.Car.position = Play.OnPiece(9, 0.6f, -11);
 		Play.Frames(2);
 		Assert.Contains("CarSfx/impact", Play.Heard);
 		Assert.Equal(20, Game.damageAmount);
@@ -119,13 +120,42 @@ public class RaceTests
 		Assert.Equal(GameManager.CarStatus.Assest, Game.carStatus);
 		Assert.Equal(0, Game.actualSpeed);
 
-		Game.damageAmount = 90;
+		// A crash where two pieces' walls join is one hit.
+		Game.damageAmount = 80;
+		Game.carStatus = GameManager.CarStatus.Drive;
+		Play.Car.position = Play.OnPiece(10, 0.6f, 0);
+		Play.Frames(5);
+		Assert.Equal(90, Game.damageAmount);
+		Assert.DoesNotContain("CarSfx/explosion", Play.Heard);
+
 		Game.carStatus = GameManager.CarStatus.Drive;
 		Play.Car.position = Play.OnPiece(8, 2, -11);
 		Play.UntilHeard("Sfx-en/game_over_");
 		Play.InOrder("CarSfx/explosion", "Music/game_over", "Sfx-en/game_over_");
 		Assert.Equal(GameManager.CarStatus.Finish, Game.carStatus);
 		Assert.Null(GameObject.Find("DirtSound"));
+	}
+
+	[Fact]
+	public void ACarThatLeavesTheRoadFallsAndComesBackOnTheNextPieceOrFinishesBeforeTheLast()
+	{
+		Play.Race();
+		Engine.Press(KeyCode.UpArrow);
+		Play.Until(() => Game.actualTrackPos == 1);
+		// Beside piece 1, past its right wall: nothing under the car but the valley floor.
+		Play.Car.position = Play.OnPiece(1, -3, -11);
+		float lowest = 0;
+		Play.Until(() => { lowest = Math.Min(lowest, Play.Car.position.y); return Game.actualTrackPos == 2; }, 1);
+		Assert.True(lowest < -40);
+		Assert.True(Vector3.Distance(Play.OnPiece(2, 2, 0), Play.Car.position) < 1, "on piece 2's lane centre");
+		Assert.Equal(GameManager.CarStatus.Drive, Game.carStatus);
+		Play.Until(() => Game.actualTrackPos == 3, 20);
+
+		// The last piece holds CarCheckFinish: a fall on the way to it ends the race.
+		Play.Cross(14);
+		Play.Car.position = Play.OnPiece(14, -3, -11);
+		Play.UntilHeard("race_finished_", 1);
+		Assert.Equal(GameManager.CarStatus.Finish, Game.carStatus);
 	}
 
 	[Fact]
@@ -299,6 +329,8 @@ public class RaceTests
 	{
 		Play.Start("Game");
 		Play.Frames(1);
+		// The car stays put: with the speed set below it would leave the road.
+		CarScript.instance.enabled = false;
 		Game.damageAmount = 70;
 		Game.actualTrackPos = 14;
 		EmotionalManager.instance.jumpFailed = true;
