@@ -10,8 +10,9 @@ public static class Scenes
 	/// <summary>A straight piece's length; the car drives along each piece's local -z.</summary>
 	const float pieceLength = 22f;
 	/// <summary>
-	/// How far past its start a 90 degree curve turns; a curve of fewer degrees turns as much sooner.
-	/// There a car turned from the "go" call, at middling speed, hears "ok"; the exit runs on this far.
+	/// How far past its start a 90 degree curve turns (a curve of fewer degrees turns as much sooner):
+	/// about where a car at middling speed, steered from the "go" call, hears "ok". From there the
+	/// exit runs on for exitLength to the Joint.
 	/// </summary>
 	const float cornerAt90 = 5.5f, exitLength = 5f;
 	/// <summary>The wall faces stand this far either side of the lane centre; the walls are this thick.</summary>
