@@ -14,13 +14,14 @@ public static class Scenes
 	/// about where a car at middling speed, steered from the "go" call, hears "ok". From there the
 	/// exit runs on for exitLength to the Joint.
 	/// </summary>
-	const float cornerAt90 = 5.5f, exitLength = 5f;
+	const float cornerAt90 = 5.5f, exitLength = 7f;
 	/// <summary>The wall faces stand this far either side of the lane centre; the walls are this thick.</summary>
-	const float edge = 1.5f, thick = 1.05f;
+	const float edge = 1.5f, thick = 0.3f;
 	/// <summary>
 	/// A piece's walls begin this far before its start and end this far before the next piece's begin,
 	/// so a car that crashes at the joint meets one wall, and a car running on inside a wall after a
-	/// crash meets the next one before it crosses the next CarCheck ray and drives again.
+	/// crash meets the next one before it crosses the next CarCheck ray and drives again. About a
+	/// curve's corner too, no two walls come nearer each other than the gap, longer than a car.
 	/// </summary>
 	const float early = 0.3f, gap = 1.5f;
 
@@ -262,21 +263,28 @@ public static class Scenes
 
 	/// <summary>
 	/// A curve turned by degrees (left is negative) at one corner on the lane centre, as AutoPilot
-	/// turns the car at once: a straight entry, then the exit. About the corner the outer walls run on
-	/// until they meet and the inner walls stop where they meet, so a car that goes straight on crashes
-	/// into the exit's outer wall. The Joint is the exit's right edge.
+	/// turns the car at once: a straight entry, then the exit. The exit's outer wall runs back across
+	/// the end of the entry, so a car that goes straight on crashes into it; the entry's outer wall and
+	/// both inner walls stop a gap short of it and of the inner corner. The Joint is the exit's right
+	/// edge.
 	/// </summary>
 	static GameObject Turn(string name, int degrees)
 	{
 		GameObject piece = Piece(name);
 		float corner = cornerAt90 * Math.Abs(degrees) / 90f;
 		float half = (float)Math.Tan(Math.Abs(degrees) * Math.PI / 360);
-		float inner = -edge * half, outer = (edge + thick) * half, ground = (2.3f + 0.1f) * half + 0.1f;
+		// How far past the corner each wall of the entry runs, and the ground on both legs.
+		float inner = -edge * half - gap, outer = (edge + thick) * half - thick - gap, ground = (2.3f + 0.1f) * half + 0.1f;
 		float right = degrees < 0 ? outer : inner, left = degrees < 0 ? inner : outer;
 		Road(piece, Vector3.zero, 0, 0, -0.1f, corner + ground, -early, corner + right, -early, corner + left);
+		// Where the exit's walls start, from the corner.
+		inner = edge * half + gap;
+		outer = -(edge + thick) * half;
+		right = degrees < 0 ? outer : inner;
+		left = degrees < 0 ? inner : outer;
 		Quaternion turn = Quaternion.Euler(0, degrees, 0);
 		Vector3 exit = new Vector3(2, 0, -corner) - turn * new Vector3(2, 0, 0);
-		Road(piece, exit, degrees, 0, -ground, exitLength + 0.1f, -right, exitLength - early - gap, -left, exitLength - early - gap);
+		Road(piece, exit, degrees, 0, -ground, exitLength + 0.1f, right, exitLength - early - gap, left, exitLength - early - gap);
 		Joint(piece, exit + turn * new Vector3(0, 0, -exitLength));
 		return piece;
 	}
