@@ -627,7 +627,7 @@ public class AudioManager : MonoBehaviour
         audioSource.volume = volume * GameManager.audioMultiplier;
         audioSource.Play();
 
-        Destroy(audioObject, clip.length);
+        Destroy(audioObject, clip.length / audioSource.pitch);
         return audioSource;
     }
 

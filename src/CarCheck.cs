@@ -220,9 +220,9 @@ public class CarCheck : MonoBehaviour
 				CarCompass.instance.checkTurnRight = false;
 
 
-				// Once actualTrackPos reaches roadNum, the next hit ends the race instead of
-				// moving on.
-				if (GameManager.instance.actualTrackPos < GameManager.roadNum)
+				// Once actualTrackPos reaches the last segment, the next hit ends the race instead
+				// of moving on.
+				if (GameManager.instance.actualTrackPos < GameManager.roadNum - 1)
 				{
 					GameManager.instance.actualTrackPos += 1;
 				}
@@ -520,6 +520,7 @@ public class CarCheck : MonoBehaviour
 										// clean-curve streak.
 										GameManager.instance.curvesWithoutIncidents = 0;
 										GameManager.instance.carStatus = GameManager.CarStatus.Assest;
+										EmotionalManager.instance.jumpFailed = true;
 
 									}
 									else
@@ -556,6 +557,7 @@ public class CarCheck : MonoBehaviour
 										GameManager.instance.actualSpeed = 0;
 										GameManager.instance.curvesWithoutIncidents = 0;
 										GameManager.instance.carStatus = GameManager.CarStatus.Assest;
+										EmotionalManager.instance.jumpFailed = true;
 									}
 									else
 									{

@@ -234,11 +234,17 @@ public class CarScript : MonoBehaviour
                 // for later playback.
                 if(!jingleVolumeZero)
                 {
-                    jingleSound1.GetComponent<AudioSource>().Stop();
-                    jingleSound2.GetComponent<AudioSource>().Stop();
-				
-                    jingleSound1.GetComponent<AudioSource>().volume = 0.125f;
-                    jingleSound2.GetComponent<AudioSource>().volume = 0.125f;
+                    if(jingleSound1)
+                    {
+                        jingleSound1.GetComponent<AudioSource>().Stop();
+                        jingleSound1.GetComponent<AudioSource>().volume = 0.125f;
+                    }
+                    
+                    if(jingleSound2)
+                    {
+                        jingleSound2.GetComponent<AudioSource>().Stop();
+                        jingleSound2.GetComponent<AudioSource>().volume = 0.125f;
+                    }
                 
                     jingleVolumeZero = true;
                 }
@@ -728,10 +734,14 @@ public class CarScript : MonoBehaviour
 		GameManager.instance.isRaceStarted = false;
 		GameManager.instance.carStatus = GameManager.CarStatus.Finish;
 		
-		// GameObject.Find returns null for a missing object, so these lines need both jingles
-		// present.
-		GameObject.Find("JingleNation").GetComponent<AudioSource>().mute = true;
-		GameObject.Find("JingleRegion").GetComponent<AudioSource>().mute = true;
+		if(jingleSound1)
+		{
+			jingleSound1.GetComponent<AudioSource>().mute = true;
+		}
+		if(jingleSound2)
+		{
+			jingleSound2.GetComponent<AudioSource>().mute = true;
+		}
 		
 		Destroy(GameObject.Find("CheeringPeople(Clone)"));
 		Destroy(GameObject.Find("AsphaltSound"));

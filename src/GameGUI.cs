@@ -29,7 +29,7 @@ public class GameGUI : MonoBehaviour {
 		int elapsedTimeMinutesInt = int.Parse(Mathf.Floor((GameManager.instance.raceTime)/60).ToString());
 		int elapsedTimeSeconsInt = int.Parse(Mathf.Floor((GameManager.instance.raceTime)%60).ToString());
 		// Only the last two digits are shown, giving hundredths: 12537 becomes "37".
-		string elapsedTimeMilli = (GameManager.instance.raceTime*100).ToString("00");
+		string elapsedTimeMilli = Mathf.Floor(GameManager.instance.raceTime*100).ToString("00");
 
 
 		carSpeed.GetComponent<RectTransform>().sizeDelta=new Vector2(Mathf.RoundToInt(GameManager.instance.actualRPM),0);
@@ -38,8 +38,7 @@ public class GameGUI : MonoBehaviour {
 		carDamageTxt.GetComponent<Text>().text=""+Mathf.RoundToInt(GameManager.instance.damageAmount);
 		gearTxt.GetComponent<Text>().text=""+(GameManager.instance.actualGear+1);
 		timeTxt.GetComponent<Text>().text=elapsedTimeMinutesInt.ToString("00")+":"+elapsedTimeSeconsInt.ToString("00")+":"+elapsedTimeMilli.Substring(elapsedTimeMilli.Length-2);
-		// The bar spans 720 units; with roadNum 100 the integer step is 7, and with roadNum above
-		// 720 it is 0, so the bar never moves.
-		trackPosition.GetComponent<RectTransform>().offsetMax=new Vector2((-720f+GameManager.instance.actualTrackPos*(720/GameManager.roadNum)),0f);
+		// The bar spans 720 units; with roadNum 100 each piece moves it 7.2.
+		trackPosition.GetComponent<RectTransform>().offsetMax=new Vector2((-720f+GameManager.instance.actualTrackPos*(720f/GameManager.roadNum)),0f);
 	}
 }

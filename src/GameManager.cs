@@ -130,8 +130,8 @@ public class GameManager : MonoBehaviour {
 			}
 			touchPress = true;
 		}
-		// Flags clear only once every finger is lifted, so a held touch stays true on every frame
-		// until release.
+		// The latch clears only once every finger is lifted; the flags themselves are one-frame
+		// pulses, cleared at the end of Update.
 		if (Input.touchCount == 0) {
 			singleTouchPress = false;
 			doubleTouchPress = false;
@@ -168,7 +168,7 @@ public class GameManager : MonoBehaviour {
 		carDistanceSum = carDistanceLeft + carDistanceRight;
 
 		if (!(carStatus == CarStatus.Finish)) {
-			if (Input.anyKey && Input.GetAxis ("Joystick X") >= 0.1f) {
+			if (Input.anyKey || Input.GetAxis ("Joystick X") >= 0.1f) {
 				timeWithoutInput = 0;
 			}
 		} else {
@@ -464,6 +464,10 @@ public class GameManager : MonoBehaviour {
 				asphaltSound.GetComponent<AudioSource>().mute = false;
 			}
 		}
+
+		singleTouchPress = false;
+		doubleTouchPress = false;
+		tripleTouchPress = false;
 	}
 
 	/// <summary>
@@ -501,14 +505,18 @@ public class GameManager : MonoBehaviour {
 		if (!gameWon) {
 			MusicManager.instance.StopMusic ();
 			// These Finds expect objects with exact names, including "(Clone)". A missing
-			// "FinishJingle" or jingle would throw before gameWon is set.
+			// "FinishJingle" would throw before gameWon is set.
 			GameObject.Find ("FinishJingle").GetComponent<AudioSource> ().Play ();
 			AudioManager.instance.trackFinished = true;
 			AudioManager.instance.StartCoroutine ("GameFinish");
 			isRaceStarted = false;
 			carStatus = CarStatus.Finish;
-			GameObject.Find ("JingleNation").GetComponent<AudioSource> ().mute = true;
-			GameObject.Find ("JingleRegion").GetComponent<AudioSource> ().mute = true;
+			if (GameObject.Find ("JingleNation")) {
+				GameObject.Find ("JingleNation").GetComponent<AudioSource> ().mute = true;
+			}
+			if (GameObject.Find ("JingleRegion")) {
+				GameObject.Find ("JingleRegion").GetComponent<AudioSource> ().mute = true;
+			}
 			Destroy (GameObject.Find ("CheeringPeople(Clone)"));
 			Destroy (GameObject.Find ("AmbientSound"));
 			Destroy (GameObject.Find ("WindSound"));

@@ -282,7 +282,12 @@ public class MenuManager : MonoBehaviour
                         if (Input.GetKeyDown(KeyCode.Tab) || singleTouchPress)
                         {
                             if (Input.GetKey(KeyCode.LeftShift))
-                                GoNextMain(MainPhase.Credits);
+                            {
+                                if (gameType == GameType.Full)
+                                    GoNextMain(MainPhase.Credits);
+                                else
+                                    GoNextMain(MainPhase.BuyGame);
+                            }
                             else
                                 GoNextMain(MainPhase.Tournament);
                         }
@@ -602,8 +607,7 @@ public class MenuManager : MonoBehaviour
                             {
                                 if (selCircuitPhase == 11)
                                     selCircuitPhase = 8;
-
-                                if (selCircuitPhase < 2)
+                                else if (selCircuitPhase < 2)
                                     selCircuitPhase = 11;
                                 else
                                     selCircuitPhase -= 1;
@@ -969,7 +973,14 @@ public class MenuManager : MonoBehaviour
                     GoPhase(Phase.ChannelCheck);
                 }
                 if (Input.GetKeyDown(KeyCode.Escape) || this.tripleTouchPress)
-                    GoPhase(Phase.ConfirmVehicle);
+                {
+                    // A resumed championship skipped the vehicle choice, so it goes back to its
+                    // own menu.
+                    if (championshipMode && newChampionship == false)
+                        GoPhase(Phase.ChampionshipPhase);
+                    else
+                        GoPhase(Phase.ConfirmVehicle);
+                }
                 break;
             case Phase.ChannelCheck:
                 if (said == false)

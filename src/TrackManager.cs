@@ -292,94 +292,94 @@ public class TrackManager : MonoBehaviour {
                     GameObject cheeringPeople = Resources.Load("Prefabs/CheeringPeople") as GameObject;
                     Instantiate(cheeringPeople, roadPrefab[i].transform.position, Quaternion.identity);
                 }
-
-                // Heading changes after this piece is placed, so a turn bends only the pieces that
-                // follow. Example: after a left 60 and then a right 30, the heading is 180 - 60 +
-                // 30 = 150.
-                if (GameManager.instance.trackType[i] == GameManager.RoadType.TurnLeft)
-                {
-                    if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Hard)
-                    {
-                        rotation -= 90;
-                    }
-                    else if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Medium)
-                    {
-                        rotation -= 60;
-                    }
-                    else if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Low)
-                    {
-                        rotation -= 30;
-                    }
-                }
-
-                if (GameManager.instance.trackType[i] == GameManager.RoadType.TurnRight)
-                {
-                    if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Hard)
-                    {
-                        rotation += 90;
-                    }
-                    else if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Medium)
-                    {
-                        rotation += 60;
-                    }
-                    else if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Low)
-                    {
-                        rotation += 30;
-                    }
-                }
-
-                if (GameManager.instance.trackType[i] == GameManager.RoadType.UpHill)
-                {
-                    if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.High)
-                    {
-                        terrainLevel += 3;
-                    }
-                    else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Medium)
-                    {
-                        terrainLevel += 2;
-                    }
-                    else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Little)
-                    {
-                        terrainLevel += 1;
-                    }
-                }
-
-                if (GameManager.instance.trackType[i] == GameManager.RoadType.DownHill)
-                {
-                    if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.High)
-                    {
-                        terrainLevel -= 3;
-                    }
-                    else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Medium)
-                    {
-                        terrainLevel -= 2;
-                    }
-                    else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Little)
-                    {
-                        terrainLevel -= 1;
-                    }
-                }
-
-                // Jumps lower the height like downhills of the same size.
-                if (GameManager.instance.trackType[i] == GameManager.RoadType.Jump)
-                {
-                    if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.High)
-                    {
-                        terrainLevel -= 3;
-                    }
-                    else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Medium)
-                    {
-                        terrainLevel -= 2;
-                    }
-                    else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Little)
-                    {
-                        terrainLevel -= 1;
-                    }
-                }
-
-                // Records the heading after this piece's turn; index 0 is never written here.
-                GameManager.instance.roadActualDegree[i] = rotation;
             }
+
+            // Heading changes after this piece is placed, so a turn bends only the pieces that
+            // follow. Example: after a left 60 and then a right 30, the heading is 180 - 60 +
+            // 30 = 150.
+            if (GameManager.instance.trackType[i] == GameManager.RoadType.TurnLeft)
+            {
+                if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Hard)
+                {
+                    rotation -= 90;
+                }
+                else if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Medium)
+                {
+                    rotation -= 60;
+                }
+                else if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Low)
+                {
+                    rotation -= 30;
+                }
+            }
+
+            if (GameManager.instance.trackType[i] == GameManager.RoadType.TurnRight)
+            {
+                if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Hard)
+                {
+                    rotation += 90;
+                }
+                else if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Medium)
+                {
+                    rotation += 60;
+                }
+                else if (GameManager.instance.trackDegree[i] == GameManager.RoadDegree.Low)
+                {
+                    rotation += 30;
+                }
+            }
+
+            if (GameManager.instance.trackType[i] == GameManager.RoadType.UpHill)
+            {
+                if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.High)
+                {
+                    terrainLevel += 3;
+                }
+                else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Medium)
+                {
+                    terrainLevel += 2;
+                }
+                else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Little)
+                {
+                    terrainLevel += 1;
+                }
+            }
+
+            if (GameManager.instance.trackType[i] == GameManager.RoadType.DownHill)
+            {
+                if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.High)
+                {
+                    terrainLevel -= 3;
+                }
+                else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Medium)
+                {
+                    terrainLevel -= 2;
+                }
+                else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Little)
+                {
+                    terrainLevel -= 1;
+                }
+            }
+
+            // Jumps lower the height like downhills of the same size.
+            if (GameManager.instance.trackType[i] == GameManager.RoadType.Jump)
+            {
+                if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.High)
+                {
+                    terrainLevel -= 3;
+                }
+                else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Medium)
+                {
+                    terrainLevel -= 2;
+                }
+                else if (GameManager.instance.trackAltitude[i] == GameManager.RoadAltitude.Little)
+                {
+                    terrainLevel -= 1;
+                }
+            }
+
+            // Records the heading after this piece's turn.
+            GameManager.instance.roadActualDegree[i] = rotation;
 
             roadPrefab[i].name = "Track" + i;
             roadPrefab[i].transform.parent = gameObject.transform;
@@ -416,10 +416,11 @@ public class TrackManager : MonoBehaviour {
     {
         TextAsset holdTxt = (TextAsset)Resources.Load("_TracksTxt/track" + TrackCarType.instance.trackNum, typeof(TextAsset));
         txtFile = holdTxt.text;
-        string[] allLines = txtFile.Split('\n');
+        string[] allLines = txtFile.TrimEnd().Split('\n');
         trackNum = TrackCarType.instance.trackNum;
-        // Split on '\n' makes a trailing newline an empty last entry, and minus one removes it.
-        // Example: a header plus 90 segments plus a final newline gives 92 entries and 90 roads.
+        // The trim keeps a trailing newline from making an empty last entry, and minus one removes
+        // the header. Example: a header plus 90 segments, with or without a final newline, gives
+        // 91 entries and 90 roads.
         roadNum = allLines.Length - 1;
         trackType = new string[roadNum];
         roadPrefab = new GameObject[roadNum];
@@ -428,9 +429,9 @@ public class TrackManager : MonoBehaviour {
         for (int i = 1; i < roadNum + 1; i++)
         {
             string[] holdString = allLines[i].ToString().Split(':');
-            // Text after the first colon is kept as is, so a '\r' or extra spaces fall through to
-            // the straight default.
-            trackType[i - 1] = holdString[1];
+            // Text after the first colon is trimmed, so a '\r' from Windows line ends or extra
+            // spaces still match the names.
+            trackType[i - 1] = holdString[1].Trim();
         }
     }
 

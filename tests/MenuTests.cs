@@ -41,12 +41,7 @@ public class MenuTests
 			Play.Tap(KeyCode.Tab);
 			Assert.Contains("Menu/" + item, Play.Last);
 		}
-		Play.Tap(KeyCode.Tab, shift: true);
-		Assert.Contains("Menu/credits_", Play.Last);
-		Play.Tap(KeyCode.Tab);
-		Play.Tap(KeyCode.Tab, shift: true);
-		Assert.Contains("Menu/credits_", Play.Last);
-		foreach (string item in new[] { "how_to_play_", "championship_", "tournament_", "single_race_" })
+		foreach (string item in new[] { "buy_game_", "credits_", "how_to_play_", "championship_", "tournament_", "single_race_" })
 		{
 			Play.Tap(KeyCode.Tab, shift: true);
 			Assert.Contains("Menu/" + item, Play.Last);

@@ -43,6 +43,16 @@ public class RaceTests
 		Assert.NotNull(GameObject.Find("CheeringPeople(Clone)"));
 		Assert.Equal("sunny", RenderSettings.skybox.name);
 		Assert.Contains("Ambience/sunny", Play.Heard);
+
+		// Windows line ends and a final newline, and a first piece that turns the ones after it.
+		Engine.Asset("_TracksTxt/track99", () => new TextAsset("Short,Terrain1,Mud1,sunny,0,0,0\r\n1:LeftMedium\r\n2:UpHillLittle\r\n3:Straight\r\n"));
+		Play.Start("Game", settings => settings.trackNum = 99);
+		Play.Frames(1);
+		Assert.Equal(3, GameManager.roadNum);
+		Assert.Equal(new[] { GameManager.RoadType.TurnLeft, GameManager.RoadType.UpHill, GameManager.RoadType.GoStraight }, Game.trackType);
+		Transform last = GameObject.Find("Track2").transform;
+		Assert.True(Vector3.Distance(last.rotation * Vector3.forward, Quaternion.Euler(0, 120, 0) * Vector3.forward) < 1e-3f, "heading after the first piece's turn");
+		Assert.Equal(1, last.position.y, 3);
 	}
 
 	[Fact]
@@ -61,6 +71,30 @@ public class RaceTests
 		Assert.True(Game.isRaceStarted);
 		Assert.False(jingle.isPlaying);
 		Assert.Contains("CarSfx/engine0", Play.Heard);
+
+		// A scene without one of the jingles still drives, finishes once and explodes.
+		void RaceWithout(string name)
+		{
+			Play.Start("Game");
+			GameObject.Find(name).name = "Elsewhere";
+			Play.UntilHeard("press_space_to_start_music_");
+			Play.Tap(KeyCode.Space);
+			Play.Until(() => Game.carStatus == GameManager.CarStatus.Drive);
+		}
+		RaceWithout("JingleRegion");
+		Engine.Press(KeyCode.UpArrow);
+		Play.Frames(30);
+		Engine.Release(KeyCode.UpArrow);
+		Assert.True(Game.actualSpeed > 0);
+		Play.Car.position = Play.OnPiece(15, 2, 0);
+		Play.UntilHeard("press_to_restart_");
+		Assert.Equal(1, Play.Count("race_finished_"));
+		RaceWithout("JingleNation");
+		Game.damageAmount = 90;
+		Play.Car.position = Play.OnPiece(1, 0.6f, -11);
+		Play.UntilHeard("Sfx-en/game_over_");
+		Assert.Null(GameObject.Find("DirtSound"));
+		Assert.DoesNotContain("Exception", Play.Heard);
 	}
 
 	[Fact]

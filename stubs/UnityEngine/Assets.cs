@@ -8,6 +8,8 @@ namespace UnityEngine
 {
 	public sealed class TextAsset : Object
 	{
+		public TextAsset() { }
+		public TextAsset(string text) { this.text = text; }
 		public string text { get; internal set; }
 	}
 
