@@ -95,10 +95,11 @@ static class Play
 		}
 	}
 
-	/// <summary>The Game scene on track 1 through the spoken start, up to Drive.</summary>
-	public static void Race(Action<TrackCarType> settings = null)
+	/// <summary>The Game scene on track 1 through the spoken start, up to Drive; loaded runs before the first frame.</summary>
+	public static void Race(Action<TrackCarType> settings = null, Action loaded = null)
 	{
 		Start("Game", settings);
+		loaded?.Invoke();
 		UntilHeard("press_space_to_start_music_");
 		Tap(KeyCode.Space);
 		Until(() => GameManager.instance.carStatus == GameManager.CarStatus.Drive);

@@ -73,14 +73,7 @@ public class RaceTests
 		Assert.Contains("CarSfx/engine0", Play.Heard);
 
 		// A scene without one of the jingles still drives, finishes once and explodes.
-		void RaceWithout(string name)
-		{
-			Play.Start("Game");
-			GameObject.Find(name).name = "Elsewhere";
-			Play.UntilHeard("press_space_to_start_music_");
-			Play.Tap(KeyCode.Space);
-			Play.Until(() => Game.carStatus == GameManager.CarStatus.Drive);
-		}
+		void RaceWithout(string name) => Play.Race(loaded: () => GameObject.Find(name).name = "Elsewhere");
 		RaceWithout("JingleRegion");
 		Engine.Press(KeyCode.UpArrow);
 		Play.Frames(30);
