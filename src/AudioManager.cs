@@ -994,7 +994,7 @@ public class AudioManager : MonoBehaviour
 
                 int lastTwoNumbers = int.Parse(thirdNumber.ToString().Substring(0, 1) + "" + fourthNumber);
 
-                if ((int)GameManager.instance.language == 0) //italian
+                if (GameManager.instance.language == GameManager.Language.Italian)
                 {
                     // In Italian, 1000 has its own clip and no separate "mila" word.
                     if (firstNumber == 1)
@@ -1093,7 +1093,7 @@ public class AudioManager : MonoBehaviour
                     }
                 }
 
-                if ((int)GameManager.instance.language == 0) //italian
+                if (GameManager.instance.language == GameManager.Language.Italian)
                 {
                     yield return new WaitForSeconds(SayWord("Numbers/mila", 1) + pauseAmount);
                 }

@@ -108,9 +108,8 @@ public class CarCheck : MonoBehaviour
 
 
 						case 20:
-							// A degree of 0 is checked as a literal and gets the widest threshold,
-							// 3; Medium gets 2 and Low gets 1.
-							if (GameManager.instance.trackDegree[GameManager.instance.actualTrackPos + 1] == 0)
+							// Hard gets the widest threshold, 3; Medium gets 2 and Low gets 1.
+							if (GameManager.instance.trackDegree[GameManager.instance.actualTrackPos + 1] == GameManager.RoadDegree.Hard)
 							{
 								CarCompass.instance.turnThreshold = 3;
 								// The second Speak argument is -1 for left cues, 1 for right and 0
@@ -159,7 +158,7 @@ public class CarCheck : MonoBehaviour
 
 
 						case 20:
-							if (GameManager.instance.trackDegree[GameManager.instance.actualTrackPos + 1] == 0)
+							if (GameManager.instance.trackDegree[GameManager.instance.actualTrackPos + 1] == GameManager.RoadDegree.Hard)
 							{
 								CarCompass.instance.turnThreshold = 3;
 
