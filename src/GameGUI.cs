@@ -26,8 +26,8 @@ public class GameGUI : MonoBehaviour {
 	void Update () {
 
 		// raceTime 125.37 gives minutes 2 and seconds 5.
-		int elapsedTimeMinutesInt = int.Parse(Mathf.Floor((GameManager.instance.raceTime)/60).ToString());
-		int elapsedTimeSeconsInt = int.Parse(Mathf.Floor((GameManager.instance.raceTime)%60).ToString());
+		int elapsedTimeMinutesInt = (int)Mathf.Floor(GameManager.instance.raceTime/60);
+		int elapsedTimeSeconsInt = (int)Mathf.Floor(GameManager.instance.raceTime%60);
 		// Only the last two digits are shown, giving hundredths: 12537 becomes "37".
 		string elapsedTimeMilli = Mathf.Floor(GameManager.instance.raceTime*100).ToString("00");
 

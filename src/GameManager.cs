@@ -140,8 +140,8 @@ public class GameManager : MonoBehaviour {
 		}
 
 		// Example: raceTime 125.7 gives raceMin 2 and raceSec 5.
-		raceMin = int.Parse (Mathf.Floor (instance.raceTime/60).ToString ());
-		raceSec = int.Parse (Mathf.Floor (instance.raceTime%60).ToString ());
+		raceMin = (int)Mathf.Floor (instance.raceTime/60);
+		raceSec = (int)Mathf.Floor (instance.raceTime%60);
 		// Example: 90 roads, 100.4 s and damage 30 give 630 - 100 - 30 = 500. The result can go
 		// negative.
 		finalScore = (roadNum * 7) - Mathf.RoundToInt (instance.raceTime) - instance.damageAmount;

@@ -1148,7 +1148,7 @@ public class MenuManager : MonoBehaviour
     private IEnumerator SayClipAndGoNext(object[] parameters)
     {
         string clipName = (string)parameters[0];
-        Phase nextPhase = (Phase)(int)parameters[1];
+        Phase nextPhase = (Phase)parameters[1];
         // Set before any yield, so Update sees it in the same frame and does not start a second
         // copy of this coroutine.
         said = true;
@@ -1499,15 +1499,13 @@ public class MenuManager : MonoBehaviour
     /// </summary>
     private float SayType(string type)
     {
-        float clipLenght;
         AudioClip clip = Resources.Load("Sfx" + langFolder + "/Menu/" + type) as AudioClip;
         GetComponent<AudioSource>().clip = clip;
         if (GetComponent<AudioSource>().isPlaying == false)
         {
             GetComponent<AudioSource>().Play();
         }
-        clipLenght = clip.length;
-        return clipLenght;
+        return clip.length;
     }
 
     /// <summary>

@@ -428,7 +428,7 @@ public class TrackManager : MonoBehaviour {
 
         for (int i = 1; i < roadNum + 1; i++)
         {
-            string[] holdString = allLines[i].ToString().Split(':');
+            string[] holdString = allLines[i].Split(':');
             // Text after the first colon is trimmed, so a '\r' from Windows line ends or extra
             // spaces still match the names.
             trackType[i - 1] = holdString[1].Trim();
