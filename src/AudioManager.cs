@@ -532,28 +532,28 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public float SayNumber(int number)
     {
-        AudioClip numberPath;
+        AudioClip numberClip;
 
         if (number >= 0 && number <= 99999)
         {
-            numberPath = Resources.Load("Sfx"+langFolder+"/Numbers/" + number.ToString()) as AudioClip;
-            GetComponent<AudioSource>().clip = numberPath;
+            numberClip = Resources.Load("Sfx"+langFolder+"/Numbers/" + number.ToString()) as AudioClip;
+            GetComponent<AudioSource>().clip = numberClip;
             GetComponent<AudioSource>().Play();
         }
         else if (number < 0)
         {
-            numberPath = Resources.Load("Sfx"+langFolder+"/Numbers/below_zero") as AudioClip;
-            GetComponent<AudioSource>().clip = numberPath;
+            numberClip = Resources.Load("Sfx"+langFolder+"/Numbers/below_zero") as AudioClip;
+            GetComponent<AudioSource>().clip = numberClip;
             GetComponent<AudioSource>().Play();
         }
         else
         {
-            numberPath = Resources.Load("Sfx"+langFolder+"/Numbers/too_much") as AudioClip;
-            GetComponent<AudioSource>().clip = numberPath;
+            numberClip = Resources.Load("Sfx"+langFolder+"/Numbers/too_much") as AudioClip;
+            GetComponent<AudioSource>().clip = numberClip;
             GetComponent<AudioSource>().Play();
         }
 
-        return numberPath.length;
+        return numberClip.length;
     }
 
     /// <summary>

@@ -57,7 +57,7 @@ public class CarScript : MonoBehaviour
 	private float distanceMiddle;
 	
 	private Vector3 tempPos;
-    private Vector3 tempPos2;	
+    private Vector3 windDrift;	
 	private Vector3 tempRot;
 	public bool inMidAir = false;
 	Vector3 originalEnginePos;
@@ -296,17 +296,17 @@ public class CarScript : MonoBehaviour
 					}
 				}
 				
-				// Wind drift applies only in slide-angle mode; tempPos2 keeps its last value
+				// Wind drift applies only in slide-angle mode; windDrift keeps its last value
 				// otherwise and is added to movement only in Drive.
 				if(!GameManager.instance.followCarRot)
 				{	// wind influence sliding angle
 					if(TrackCarType.instance.windStrength == 1)
 					{
-						tempPos2 = TrackCarType.instance.windDirection * 0.1f * Time.deltaTime;
+						windDrift = TrackCarType.instance.windDirection * 0.1f * Time.deltaTime;
 					}
 					else if(TrackCarType.instance.windStrength == 2)
 					{
-						tempPos2 = TrackCarType.instance.windDirection * 0.2f * Time.deltaTime;
+						windDrift = TrackCarType.instance.windDirection * 0.2f * Time.deltaTime;
 					}
 				}
 				
@@ -463,11 +463,11 @@ public class CarScript : MonoBehaviour
 			{
 				// Speed is per-frame units scaled by 60, so 0.1 moves about 6 units per second. In
 				// the air, a fixed 0.08 is used instead of the current speed.
-				tempPos = transform.forward * 60 * GameManager.instance.actualSpeed * Time.deltaTime + tempPos2;
+				tempPos = transform.forward * 60 * GameManager.instance.actualSpeed * Time.deltaTime + windDrift;
 			}
 			else
 			{
-				tempPos = transform.forward * 60 * 0.08f * Time.deltaTime + tempPos2;
+				tempPos = transform.forward * 60 * 0.08f * Time.deltaTime + windDrift;
 			}
 		}
 		else
@@ -670,17 +670,17 @@ public class CarScript : MonoBehaviour
 	{	// helps the player running back on track while it's off-road by steering it towards the direction of the following
 		// The edge-distance difference times 30 becomes a heading offset that steers back toward
 		// the middle.
-		float tempSpeed = (GameManager.instance.carDistanceRight - GameManager.instance.carDistanceLeft) * 30;
+		float centringAngle = (GameManager.instance.carDistanceRight - GameManager.instance.carDistanceLeft) * 30;
 		
 		if(GameManager.instance.actualTrackPos > 0)
 		{
 			// The heading is the previous road segment's degree plus 180, plus the centring
 			// offset.
-			GameManager.instance.actualWheelAngle = GameManager.instance.roadActualDegree[GameManager.instance.actualTrackPos - 1] + 180 + tempSpeed;
+			GameManager.instance.actualWheelAngle = GameManager.instance.roadActualDegree[GameManager.instance.actualTrackPos - 1] + 180 + centringAngle;
 		}
 		else
 		{
-			GameManager.instance.actualWheelAngle = 0 + tempSpeed;
+			GameManager.instance.actualWheelAngle = 0 + centringAngle;
 		}
 	}
 	

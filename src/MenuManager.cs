@@ -563,7 +563,7 @@ public class MenuManager : MonoBehaviour
                     if (tournamentMode)
                     {
                         tournamentPhase = TournamentPhase.New;
-                        GoPhaseFixChamp(Phase.TournamentPhase);
+                        GoPhaseFixTournament(Phase.TournamentPhase);
                     }
                     else
                     {
@@ -1286,7 +1286,7 @@ public class MenuManager : MonoBehaviour
     /// Same pattern as GoPhaseFix, but it plays a new_tournament variant for the return to
     /// TournamentPhase.New.
     /// </summary>
-    private void GoPhaseFixChamp(MenuManager.Phase _phase)
+    private void GoPhaseFixTournament(MenuManager.Phase _phase)
     {
         object[] parameters = new object[2] { "new_tournament", 3 };
         StartCoroutine("SayClip", parameters);
