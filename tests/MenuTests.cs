@@ -15,7 +15,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job1_VoiceIntroSpeaksFourClipsSpaceSkipsAndAfterARaceItIsSkipped()
+	public void VoiceIntroSpeaksFourClipsSpaceSkipsAndAfterARaceItIsSkipped()
 	{
 		Play.Start("Menu");
 		Play.Tap(KeyCode.Space);
@@ -33,7 +33,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job2_MainMenuCyclesSixItemsBothWaysAndEscapeQuits()
+	public void MainMenuCyclesSixItemsBothWaysAndEscapeQuits()
 	{
 		MainMenu();
 		foreach (string item in new[] { "tournament_", "championship_", "how_to_play_", "credits_", "buy_game_", "single_race_" })
@@ -52,7 +52,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job3_SingleRaceSetUpDescribesTrackAndCarFromTheirFilesAndStartsThatRace()
+	public void SingleRaceSetUpDescribesTrackAndCarFromTheirFilesAndStartsThatRace()
 	{
 		MainMenu();
 		Play.Tap(KeyCode.Space);
@@ -100,7 +100,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job4_TournamentAndChampionshipAreLockedInThisBuild()
+	public void TournamentAndChampionshipAreLockedInThisBuild()
 	{
 		MainMenu();
 		Play.Tap(KeyCode.Tab);
@@ -117,7 +117,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job5_HowToPlayAndCreditsPlayTheirClipThenTheMainMenuComesBack()
+	public void HowToPlayAndCreditsPlayTheirClipThenTheMainMenuComesBack()
 	{
 		MainMenu();
 		for (int i = 0; i < 3; i++) Play.Tap(KeyCode.Tab);
@@ -132,7 +132,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job6_BuyGameOpensThePageAndReturnsToTheMainMenu()
+	public void BuyGameOpensThePageAndReturnsToTheMainMenu()
 	{
 		MainMenu();
 		for (int i = 0; i < 5; i++) Play.Tap(KeyCode.Tab);

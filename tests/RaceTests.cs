@@ -16,7 +16,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void Job7_TrackPiecesArePlacedEndToEndTurnedAndRaisedAsTheFileSays()
+	public void TrackPiecesArePlacedEndToEndTurnedAndRaisedAsTheFileSays()
 	{
 		Play.Start("Game");
 		Play.Frames(1);
@@ -56,7 +56,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void Job8_RaceStartSpeaksWeatherInstructionsAndTheSemaphoreWhileTheJinglesFade()
+	public void RaceStartSpeaksWeatherInstructionsAndTheSemaphoreWhileTheJinglesFade()
 	{
 		Play.Start("Game");
 		Play.UntilHeard("press_space_to_start_music_");
@@ -91,7 +91,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void Job9_UpAcceleratesLeftSteersAndTheEdgesBeep()
+	public void UpAcceleratesLeftSteersAndTheEdgesBeep()
 	{
 		Play.Race();
 		Vector3 start = Play.Car.position;
@@ -114,7 +114,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void Job10_CoDriverCallsEachCurveWithACountdownAndEveryHazard()
+	public void CoDriverCallsEachCurveWithACountdownAndEveryHazard()
 	{
 		Play.Race();
 		DriveToTheEnd();
@@ -125,7 +125,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void Job11_HolesAndRocksDamageTenAJumpLandedSlowStopsTheCarAndAt90TheNextHitExplodes()
+	public void HolesAndRocksDamageTenAJumpLandedSlowStopsTheCarAndAt90TheNextHitExplodes()
 	{
 		Play.Race();
 		Play.Cross(8);
@@ -186,7 +186,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void Job12_TheFinishLineGivesTheSpokenReportThenSpaceRacesAgainAndEscapeGoesToTheMenu()
+	public void TheFinishLineGivesTheSpokenReportThenSpaceRacesAgainAndEscapeGoesToTheMenu()
 	{
 		Play.Race();
 		Game.raceTime = 65.4f;
@@ -210,7 +210,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void Job13_EscapePausesAndTabCyclesResumeReturnToMenuAndRestart()
+	public void EscapePausesAndTabCyclesResumeReturnToMenuAndRestart()
 	{
 		Play.Race();
 		Play.Tap(KeyCode.Escape);
@@ -246,7 +246,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void Job14_ShiftKEndsTheRaceWithTheTimeAndDamageItSets()
+	public void ShiftKEndsTheRaceWithTheTimeAndDamageItSets()
 	{
 		Play.Race();
 		Play.Tap(KeyCode.K, shift: true);
@@ -257,7 +257,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void Job15_TheHudFollowsSpeedDamageGearTimeAndPosition()
+	public void TheHudFollowsSpeedDamageGearTimeAndPosition()
 	{
 		Play.Race();
 		Engine.Press(KeyCode.UpArrow);

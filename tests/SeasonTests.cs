@@ -22,7 +22,7 @@ public class SeasonTests
 	static void Saved(string key, int value) => PlayerPrefs.SetInt(key, value);
 
 	[Fact]
-	public void Job17_ATournamentRaceAddsToTheTotalAndItsMenuGoesOnToTheNextTrack()
+	public void ATournamentRaceAddsToTheTotalAndItsMenuGoesOnToTheNextTrack()
 	{
 		int score = Finish(3, s =>
 		{
@@ -88,7 +88,7 @@ public class SeasonTests
 	}
 
 	[Fact]
-	public void Job16_IntroPlaysTheTitleAndTheDebugMenuPicksCarAndTrackForTheRace()
+	public void IntroPlaysTheTitleAndTheDebugMenuPicksCarAndTrackForTheRace()
 	{
 		Play.Start("Intro");
 		Play.Until(() => Engine.loadedScene == "Game", 5);
