@@ -451,7 +451,7 @@ public class TrackManager : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        // GameManager must get the count before Init, which presumably sizes its arrays.
+        // GameManager must get the count before Init, which sizes its arrays from it.
         GameManager.roadNum = roadNum;
         GameManager.instance.Init();
         CreateTracks();
