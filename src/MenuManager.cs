@@ -1358,7 +1358,7 @@ public class MenuManager : MonoBehaviour
         if (language == Language.English)
             clipLenght = SayType("CircuitType/" + "ground_level" + "_" + Random.Range(0, 3));
         else
-            clipLenght = SayType("CircuitType/" + "ground_level"); ;
+            clipLenght = SayType("CircuitType/" + "ground_level");
         yield return new WaitForSeconds(clipLenght + sayPauseAmount);
         switch (TrackLoader.instance.trackGroundLevel)
         {
@@ -1536,7 +1536,7 @@ public class MenuManager : MonoBehaviour
         yield return new WaitForSeconds(SayWordPan("Menu/left_channel", -1f));
         yield return new WaitForSeconds(SayWordPan("beep", -1f));
         //Dx
-        yield return new WaitForSeconds(SayWordPan("Menu/right_channel", 1f)); ;
+        yield return new WaitForSeconds(SayWordPan("Menu/right_channel", 1f));
         yield return new WaitForSeconds(SayWordPan("beep", 1f) + pauseAmount);
         // Recentres the pan so that later menu clips are not heard from the right side only.
         GetComponent<AudioSource>().panStereo = 0f;
